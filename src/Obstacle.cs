@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// This enumartion contains available obstacle effects
+/// This enumeration contains available obstacle effects
 /// </summary>
 public enum ObjectType
 {
